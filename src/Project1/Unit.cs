@@ -19,6 +19,10 @@ namespace Project1 {
 			RuntimeHelpers.RunClassConstructor(typeof(Unit1.Unit).TypeHandle);
 		}
 		[STAThread]
+		public static void Main() {
+			Project1();
+		}
+		[STAThread]
 		public static void Project1() {
 			// Application must be initialised before any form is created.
 			Borland.Vcl.Forms.Unit.Application.Initialize();

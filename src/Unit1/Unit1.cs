@@ -25,6 +25,7 @@ namespace Unit1 {
 		[ComVisible(false)]
 		[CLSCompliant(false)]
 		public partial class MetaTForm1 : Borland.Vcl.Forms.TForm.__n5b1e0a34e8ae09a62a0eb5a3 {
+			public static MetaTForm1 Instance;
 			/// <summary>
 			/// Binds the metaclass to TForm1 so the VCL can create the form by class reference.
 			/// </summary>

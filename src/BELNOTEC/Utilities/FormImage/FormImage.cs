@@ -39,6 +39,7 @@ namespace BELNOTEC.Utilities.FormImage {
 		[CLSCompliant(false)]
 		[ComVisible(false)]
 		public partial class MetaTKAFormImage : Borland.Vcl.ExtCtrls.TImage.__n6286b23cf01703ff235a3721 {
+			public static MetaTKAFormImage Instance;
 			public MetaTKAFormImage() {
 				FInstanceTypeHandle = typeof(TKAFormImage).TypeHandle;
 				FClassParent = Borland.Vcl.ExtCtrls.TImage.__n6286b23cf01703ff235a3721.__nb235c1e93c71e7796b98d39c;
@@ -80,6 +81,10 @@ namespace BELNOTEC.Utilities.FormImage {
 		internal int F_Similarity;
 		internal Borland.Vcl.Classes.TList F_ColorArray;
 		public Borland.Vcl.Graphics.TBitmap BmpRepresentation;
+		/// <summary>
+		/// Set once Destroy has run, so a second Free does nothing.
+		/// </summary>
+		internal bool Disposed_;
 		internal Borland.Vcl.Graphics.TPicture F_Get_Picture() {
 			return base.Picture;
 		}
@@ -309,6 +314,30 @@ namespace BELNOTEC.Utilities.FormImage {
 			// The caller owns this handle.
 			return formRgn;
 		}
+		/// <summary>
+		/// Whether a pixel (0x00BBGGRR) is see-through: its red, green and blue match Color's
+		/// (Exact, Similar) or one of ColorArray's (ExactColorArray, SimilarColorArray). In the
+		/// Similar modes each may differ by up to (100 - ColorSimilarity) * 255 / 100.
+		/// </summary>
+		protected internal bool IsInvisible(uint Pixel) {
+			int tolerance = 0;
+			if (this.F_ColorMatching == BELNOTEC.Utilities.FormImage.TColorMatching.Similar || this.F_ColorMatching == BELNOTEC.Utilities.FormImage.TColorMatching.SimilarColorArray) {
+				tolerance = (100 - this.F_Similarity) * 255 / 100;
+			}
+			if (this.F_ColorMatching == BELNOTEC.Utilities.FormImage.TColorMatching.Exact || this.F_ColorMatching == BELNOTEC.Utilities.FormImage.TColorMatching.Similar) {
+				return this.IsNear(Pixel, this.IPixR, this.IPixG, this.IPixB, tolerance);
+			}
+			for (int index = 0; index <= this.F_ColorArray.Count - 1; index++) {
+				uint color = (uint) (int) this.F_ColorArray.get_Items(index);
+				if (this.IsNear(Pixel, Borland.Vcl.Windows.Unit.GetRValue(color), Borland.Vcl.Windows.Unit.GetGValue(color), Borland.Vcl.Windows.Unit.GetBValue(color), tolerance)) {
+					return true;
+				}
+			}
+			return false;
+		}
+		internal bool IsNear(uint Pixel, byte R, byte G, byte B, int Tolerance) {
+			return Math.Abs(Borland.Vcl.Windows.Unit.GetRValue(Pixel) - R) <= Tolerance && Math.Abs(Borland.Vcl.Windows.Unit.GetGValue(Pixel) - G) <= Tolerance && Math.Abs(Borland.Vcl.Windows.Unit.GetBValue(Pixel) - B) <= Tolerance;
+		}
 		protected internal override void Loaded() {
 			base.Loaded();
 			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == (Borland.Vcl.Classes.TComponentState) 0) {
@@ -371,7 +400,7 @@ namespace BELNOTEC.Utilities.FormImage {
 			: base(AOwner) {
 			{
 				this.F_ColorArray = new Borland.Vcl.Classes.TList();
-				this.F_Color = Borland.Vcl.Graphics.Unit.clWhite;
+				this.F_Set_Color(Borland.Vcl.Graphics.Unit.clWhite);
 				this.F_Control = null;
 				// Active is on by default; Color defaults to white and the match mode to Exact.
 				this.F_Active = true;
