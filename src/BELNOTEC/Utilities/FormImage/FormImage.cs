@@ -145,7 +145,7 @@ namespace BELNOTEC.Utilities.FormImage {
 			// Choosing the image itself as the caption control turns on whole-area dragging, and
 			// no hook is installed.
 			if (object.Equals(Value, (TKAFormImage) this)) {
-				this.F_All = true;
+				this.F_Set_All(true);
 			}
 			else if (this.F_Control != null) {
 				// Asks to be told when the control is freed, so Notification can drop the
@@ -162,6 +162,7 @@ namespace BELNOTEC.Utilities.FormImage {
 		internal Borland.Vcl.Classes.TMemoryStream F_Get_Shape() {
 			TMemoryStream result;
 			// The stream is refreshed from the current region data on every read.
+			this.F_Shape.Size = 0L;
 			this.SaveRGNToStream(this.F_Shape);
 			result = this.F_Shape;
 			return result;
