@@ -15,7 +15,6 @@ namespace Borland.Vcl.Classes {
 	}
 
 	public enum TOperation {
-		opInsert,
 		opRemove
 	}
 

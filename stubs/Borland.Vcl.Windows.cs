@@ -53,7 +53,6 @@ namespace Borland.Vcl.WinUtils {
 }
 
 namespace Borland.Vcl.Windows {
-	[AttributeUsage(AttributeTargets.ReturnValue)]
 	public class HRGN : Attribute {
 	}
 
