@@ -167,12 +167,20 @@ namespace Borland.Vcl.Windows {
 			return NewHandle(region);
 		}
 
+		static readonly Dictionary<IntPtr, uint> WindowRegions = new Dictionary<IntPtr, uint>();
+
 		/// <summary>
-		/// Gives the window a copy of the region; 0 gives it back its full rectangle.
+		/// The window takes the region handle over and deletes the one it held before; 0 gives it
+		/// back its full rectangle.
 		/// </summary>
 		public static void SetWindowRgn(IntPtr Wnd, uint Rgn, LongBool Redraw) {
 			Control window = Control.FromHandle(Wnd);
-			window.Region = Rgn == 0 ? null : ((Region) Objects[Rgn]).Clone();
+			window.Region = Rgn == 0 ? null : (Region) Objects[Rgn];
+			uint old;
+			if (WindowRegions.TryGetValue(Wnd, out old) && old != Rgn) {
+				DeleteObject(old);
+			}
+			WindowRegions[Wnd] = Rgn;
 			if (Redraw.Value != 0) {
 				window.Invalidate();
 			}

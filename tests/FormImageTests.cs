@@ -106,8 +106,8 @@ public class FormImageTests {
 	[Fact]
 	public void ColorArrayModesMatchAnyColorOfTheList() {
 		TKAFormImage image = Place(Picture(5, 0x0000FF, 0x00FF00, 0x0000FE, 0x00BF00, 0x00C000));
-		image.ColorArray = new TList { (TColor) 0x0000FF, (TColor) 0x00FF00 };
 		image.ColorMatching = TColorMatching.ExactColorArray;
+		image.ColorArray = new TList { (TColor) 0x0000FF, (TColor) 0x00FF00 };
 		Assert.Equal("..###", Outline(image, 5, 1));
 		image.ColorArray = new TList { (TColor) 0x000080, (TColor) 0x008000 };
 		image.ColorMatching = TColorMatching.SimilarColorArray;
@@ -130,6 +130,9 @@ public class FormImageTests {
 		TKAFormImage image = Place(Picture("#.|##"));
 		byte[] shape = image.Shape.ToArray();
 		Assert.Equal(shape.Length - 4, BitConverter.ToInt32(shape, 0));
+		int size = 0;
+		image.Shape.Read(ref size, 4);
+		Assert.Equal(shape.Length - 4, size);
 		TKAFormImage other = Place(Picture("..|.."));
 		other.Shape = image.Shape;
 		other.Active = true;

@@ -89,9 +89,9 @@ namespace BELNOTEC.Utilities.FormImage {
 			return base.Picture;
 		}
 		internal void F_Set_Picture(Borland.Vcl.Graphics.TPicture Value) {
-			// A picture with no allocated bitmap handle clears the image and releases the current
-			// handle instead of being assigned.
-			if (Value.Bitmap != null && Value.Bitmap.HandleAllocated()) {
+			// Other graphics (icons, metafiles) are assigned as they are; an empty picture or a bitmap
+			// with no allocated handle clears the image and releases the current handle instead.
+			if (Value.Graphic != null && !(Value.Graphic is Borland.Vcl.Graphics.TBitmap) || Value.Bitmap != null && Value.Bitmap.HandleAllocated()) {
 				this.Picture.Assign(Value);
 			}
 			else {
@@ -161,9 +161,11 @@ namespace BELNOTEC.Utilities.FormImage {
 		}
 		internal Borland.Vcl.Classes.TMemoryStream F_Get_Shape() {
 			TMemoryStream result;
-			// The stream is refreshed from the current region data on every read.
+			// The stream is refreshed from the current region data on every read, and handed out
+			// from its start.
 			this.F_Shape.Size = 0L;
 			this.SaveRGNToStream(this.F_Shape);
+			this.F_Shape.Position = 0L;
 			result = this.F_Shape;
 			return result;
 		}
@@ -207,7 +209,8 @@ namespace BELNOTEC.Utilities.FormImage {
 				this.F_ColorArray.Add(Value.get_Items(i));
 			}
 			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csLoading) == (Borland.Vcl.Classes.TComponentState) 0) {
-				if (this.F_ColorMatching == BELNOTEC.Utilities.FormImage.TColorMatching.Similar || this.F_ColorMatching == BELNOTEC.Utilities.FormImage.TColorMatching.SimilarColorArray) {
+				// Only the array modes use the list, so only they rebuild the shape.
+				if (this.F_ColorMatching == BELNOTEC.Utilities.FormImage.TColorMatching.ExactColorArray || this.F_ColorMatching == BELNOTEC.Utilities.FormImage.TColorMatching.SimilarColorArray) {
 					this.ApplyFormShape();
 				}
 				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == (Borland.Vcl.Classes.TComponentState) 0 && this.F_Active == true) {
@@ -232,9 +235,9 @@ namespace BELNOTEC.Utilities.FormImage {
 					finally {
 						Marshal.FreeHGlobal(buffer);
 					}
-					// A true redraw flag repaints the window right away with the new outline.
+					// A true redraw flag repaints the window right away with the new outline. The
+					// window now owns the region, so it is not deleted here.
 					Borland.Vcl.Windows.Unit.SetWindowRgn(this.Parent.Handle, region, unchecked((LongBool) (-1)));
-					Borland.Vcl.Windows.Unit.DeleteObject(region);
 				}
 				else {
 					// A zero region restores the full rectangular window.
