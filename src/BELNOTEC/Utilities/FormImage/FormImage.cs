@@ -19,12 +19,6 @@ using Borland.Vcl.Types;
 
 namespace BELNOTEC.Utilities.FormImage {
 	/// <summary>
-	/// Same shape as a VCL window method; it stores the hooked control's previous handler so the
-	/// handler can be chained and restored.
-	/// </summary>
-	public delegate void WBDPRC(ref TMessage Message);
-
-	/// <summary>
 	/// Exact and Similar compare against Color; the array modes compare against ColorArray.
 	/// ColorSimilarity is used only by the Similar modes.
 	/// </summary>
@@ -68,7 +62,7 @@ namespace BELNOTEC.Utilities.FormImage {
 		/// Non-null only while CaptionBarControl's WindowProc is hooked; every unhook path restores
 		/// it and then clears it.
 		/// </summary>
-		internal WBDPRC F_OldWndProc;
+		internal Borland.Vcl.WinUtils.TWndMethod F_OldWndProc;
 		/// <summary>
 		/// Color as a packed value, split into IPixR/G/B once so the per-pixel test does not have
 		/// to unpack it.
@@ -138,7 +132,7 @@ namespace BELNOTEC.Utilities.FormImage {
 			// Unhook the previous control before switching, or it would keep calling into this
 			// component.
 			if ((object) this.F_OldWndProc != null) {
-				this.F_Control.WindowProc = new Borland.Vcl.WinUtils.TWndMethod(this.F_OldWndProc);
+				this.F_Control.WindowProc = this.F_OldWndProc;
 			}
 			this.F_OldWndProc = null;
 			this.F_Control = Value;
@@ -154,7 +148,7 @@ namespace BELNOTEC.Utilities.FormImage {
 				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == (Borland.Vcl.Classes.TComponentState) 0) {
 					// Hook only at run time, so clicks in the designer are not turned into window
 					// moves.
-					this.F_OldWndProc = new WBDPRC(this.F_Control.WindowProc);
+					this.F_OldWndProc = this.F_Control.WindowProc;
 					this.F_Control.WindowProc = this.ControlWindowProc;
 				}
 			}
@@ -362,7 +356,7 @@ namespace BELNOTEC.Utilities.FormImage {
 			// a dead object.
 			if (Operation == Borland.Vcl.Classes.TOperation.opRemove && this.F_Control != null && object.Equals(AComponent, this.F_Control)) {
 				if ((object) this.F_OldWndProc != null) {
-					this.F_Control.WindowProc = new Borland.Vcl.WinUtils.TWndMethod(this.F_OldWndProc);
+					this.F_Control.WindowProc = this.F_OldWndProc;
 				}
 				this.F_OldWndProc = null;
 				this.F_Control = null;
@@ -429,7 +423,7 @@ namespace BELNOTEC.Utilities.FormImage {
 				// Restores the caption control's own handler, so it does not call into a freed
 				// component.
 				if ((object) this.F_OldWndProc != null) {
-					this.F_Control.WindowProc = new Borland.Vcl.WinUtils.TWndMethod(this.F_OldWndProc);
+					this.F_Control.WindowProc = this.F_OldWndProc;
 				}
 				base.Destroy();
 				Disposed_ = true;
