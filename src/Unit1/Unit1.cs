@@ -43,10 +43,10 @@ namespace Unit1 {
 			/// Metaclass constructor hook: creates a TForm1 for the given owner.
 			/// </summary>
 			public override Object __n44d8890f883820620ec58307(System.ComponentModel.Component AOwner) {
-				return ((Object) new TForm1(AOwner));
+				return new TForm1(AOwner);
 			}
 			public override Object __n031d950c2947446590b0e203(System.ComponentModel.Component AOwner, [DefaultParameterValue(0)] int Dummy, [In, DefaultParameterValue((Borland.Vcl.Forms.__n5282dcb73b7e25acd120ba7d) 0)] Borland.Vcl.Forms.__n5282dcb73b7e25acd120ba7d marker) {
-				return ((Object) new TForm1(AOwner, Dummy, marker));
+				return new TForm1(AOwner, Dummy, marker);
 			}
 		}
 		/// <summary>

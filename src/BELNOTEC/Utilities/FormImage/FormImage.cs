@@ -43,7 +43,7 @@ namespace BELNOTEC.Utilities.FormImage {
 				RuntimeHelpers.RunClassConstructor(typeof(TKAFormImage).TypeHandle);
 			}
 			public override Object __n44d8890f883820620ec58307(System.ComponentModel.Component AOwner) {
-				return ((Object) new TKAFormImage(AOwner));
+				return new TKAFormImage(AOwner);
 			}
 		}
 		/// <summary>
@@ -95,7 +95,7 @@ namespace BELNOTEC.Utilities.FormImage {
 			}
 			// While loading, properties arrive in any order, so the shape is not rebuilt until
 			// Loaded.
-			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csLoading) == (Borland.Vcl.Classes.TComponentState) 0) {
+			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csLoading) == 0) {
 				if (this.Picture.Graphic is Borland.Vcl.Graphics.TBitmap) {
 					this.BmpRepresentation.Assign(this.Picture.Graphic);
 				}
@@ -109,7 +109,7 @@ namespace BELNOTEC.Utilities.FormImage {
 				this.ApplyFormShape();
 				// The design-time window is never reshaped; at run time the new region is applied
 				// at once.
-				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == (Borland.Vcl.Classes.TComponentState) 0 && this.F_Active == true) {
+				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == 0 && this.F_Active == true) {
 					this.F_Set_Active(this.F_Active);
 				}
 			}
@@ -121,9 +121,9 @@ namespace BELNOTEC.Utilities.FormImage {
 			this.IPixR = Borland.Vcl.Windows.Unit.GetRValue(this.F_Invisible);
 			this.IPixG = Borland.Vcl.Windows.Unit.GetGValue(this.F_Invisible);
 			this.IPixB = Borland.Vcl.Windows.Unit.GetBValue(this.F_Invisible);
-			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csLoading) == (Borland.Vcl.Classes.TComponentState) 0) {
+			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csLoading) == 0) {
 				this.ApplyFormShape();
-				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == (Borland.Vcl.Classes.TComponentState) 0 && this.F_Active == true) {
+				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == 0 && this.F_Active == true) {
 					this.F_Set_Active(this.F_Active);
 				}
 			}
@@ -131,21 +131,21 @@ namespace BELNOTEC.Utilities.FormImage {
 		internal void F_Set_Control(Borland.Vcl.Controls.TControl Value) {
 			// Unhook the previous control before switching, or it would keep calling into this
 			// component.
-			if ((object) this.F_OldWndProc != null) {
+			if (this.F_OldWndProc != null) {
 				this.F_Control.WindowProc = this.F_OldWndProc;
 			}
 			this.F_OldWndProc = null;
 			this.F_Control = Value;
 			// Choosing the image itself as the caption control turns on whole-area dragging, and
 			// no hook is installed.
-			if (object.Equals(Value, (TKAFormImage) this)) {
+			if (object.Equals(Value, this)) {
 				this.F_Set_All(true);
 			}
 			else if (this.F_Control != null) {
 				// Asks to be told when the control is freed, so Notification can drop the
 				// reference.
 				this.F_Control.FreeNotification(this);
-				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == (Borland.Vcl.Classes.TComponentState) 0) {
+				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == 0) {
 					// Hook only at run time, so clicks in the designer are not turned into window
 					// moves.
 					this.F_OldWndProc = this.F_Control.WindowProc;
@@ -176,22 +176,22 @@ namespace BELNOTEC.Utilities.FormImage {
 		}
 		internal void F_Set_ColorMatching(BELNOTEC.Utilities.FormImage.TColorMatching Value) {
 			this.F_ColorMatching = Value;
-			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csLoading) == (Borland.Vcl.Classes.TComponentState) 0) {
+			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csLoading) == 0) {
 				this.ApplyFormShape();
-				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == (Borland.Vcl.Classes.TComponentState) 0 && this.F_Active == true) {
+				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == 0 && this.F_Active == true) {
 					this.F_Set_Active(this.F_Active);
 				}
 			}
 		}
 		internal void F_Set_Similarity(int Value) {
 			this.F_Similarity = Value;
-			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csLoading) == (Borland.Vcl.Classes.TComponentState) 0) {
+			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csLoading) == 0) {
 				// Similarity affects the shape only in the Similar modes; other modes skip the
 				// costly rebuild.
 				if (this.F_ColorMatching == BELNOTEC.Utilities.FormImage.TColorMatching.Similar || this.F_ColorMatching == BELNOTEC.Utilities.FormImage.TColorMatching.SimilarColorArray) {
 					this.ApplyFormShape();
 				}
-				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == (Borland.Vcl.Classes.TComponentState) 0 && this.F_Active == true) {
+				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == 0 && this.F_Active == true) {
 					this.F_Set_Active(this.F_Active);
 				}
 			}
@@ -202,19 +202,19 @@ namespace BELNOTEC.Utilities.FormImage {
 			for (int i = 0; i <= Value.Count - 1; i++) {
 				this.F_ColorArray.Add(Value.get_Items(i));
 			}
-			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csLoading) == (Borland.Vcl.Classes.TComponentState) 0) {
+			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csLoading) == 0) {
 				// Only the array modes use the list, so only they rebuild the shape.
 				if (this.F_ColorMatching == BELNOTEC.Utilities.FormImage.TColorMatching.ExactColorArray || this.F_ColorMatching == BELNOTEC.Utilities.FormImage.TColorMatching.SimilarColorArray) {
 					this.ApplyFormShape();
 				}
-				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == (Borland.Vcl.Classes.TComponentState) 0 && this.F_Active == true) {
+				if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == 0 && this.F_Active == true) {
 					this.F_Set_Active(this.F_Active);
 				}
 			}
 		}
 		internal void F_Set_Active(bool Value) {
 			this.F_Active = Value;
-			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & (Borland.Vcl.Classes.TComponentState.csDesigning | Borland.Vcl.Classes.TComponentState.csLoading)) == (Borland.Vcl.Classes.TComponentState) 0) {
+			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & (Borland.Vcl.Classes.TComponentState.csDesigning | Borland.Vcl.Classes.TComponentState.csLoading)) == 0) {
 				// clNone means no see-through colour, so the window region is removed.
 				if (this.F_Active == true && this.F_Color != Borland.Vcl.Graphics.Unit.clNone) {
 					uint region;
@@ -223,7 +223,7 @@ namespace BELNOTEC.Utilities.FormImage {
 					// a temporary buffer first.
 					buffer = Marshal.AllocHGlobal(sizeof(sbyte) * (this.F_RGNData == null ? 0 : this.F_RGNData.Length));
 					try {
-						Marshal.Copy(this.F_RGNData, 0, (IntPtr) buffer, sizeof(sbyte) * (this.F_RGNData == null ? 0 : this.F_RGNData.Length));
+						Marshal.Copy(this.F_RGNData, 0, buffer, sizeof(sbyte) * (this.F_RGNData == null ? 0 : this.F_RGNData.Length));
 						region = Borland.Vcl.Windows.Unit.ExtCreateRegion(IntPtr.Zero, (uint) this.F_RGNSize, buffer);
 					}
 					finally {
@@ -338,14 +338,14 @@ namespace BELNOTEC.Utilities.FormImage {
 		}
 		protected internal override void Loaded() {
 			base.Loaded();
-			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == (Borland.Vcl.Classes.TComponentState) 0) {
+			if ((Borland.Vcl.Classes.TComponentHelper.get_ComponentState(this) & Borland.Vcl.Classes.TComponentState.csDesigning) == 0) {
 				// A shape streamed from the form design is kept; it is rebuilt only when none was
 				// saved.
 				if (this.F_RGNSize == 0) {
 					this.ApplyFormShape();
 				}
 				// Active was skipped while loading, so it is applied here.
-				if ((bool) this.F_Active) {
+				if (this.F_Active) {
 					this.F_Set_Active(true);
 				}
 			}
@@ -355,7 +355,7 @@ namespace BELNOTEC.Utilities.FormImage {
 			// The freed control's hook is undone, so the window procedure is not left pointing at
 			// a dead object.
 			if (Operation == Borland.Vcl.Classes.TOperation.opRemove && this.F_Control != null && object.Equals(AComponent, this.F_Control)) {
-				if ((object) this.F_OldWndProc != null) {
+				if (this.F_OldWndProc != null) {
 					this.F_Control.WindowProc = this.F_OldWndProc;
 				}
 				this.F_OldWndProc = null;
@@ -381,7 +381,7 @@ namespace BELNOTEC.Utilities.FormImage {
 			}
 		}
 		protected internal override void MouseDown(Borland.Vcl.Controls.TMouseButton Button, TShiftState Shift, int X, int Y) {
-			if ((bool) this.F_InMouse) {
+			if (this.F_InMouse) {
 				// Capture is released so Windows can take over the mouse for the move.
 				Borland.Vcl.Windows.Unit.ReleaseCapture();
 				// 274 is WM_SYSCOMMAND. This parameter asks Windows to start dragging the form
@@ -418,11 +418,11 @@ namespace BELNOTEC.Utilities.FormImage {
 		public override void Destroy() {
 			if (!Disposed_) {
 				this.F_ColorArray.Free();
-				((Borland.Vcl.Classes.TStream) this.F_Shape).Free();
-				((Borland.Vcl.Graphics.TGraphic) this.BmpRepresentation).Free();
+				this.F_Shape.Free();
+				this.BmpRepresentation.Free();
 				// Restores the caption control's own handler, so it does not call into a freed
 				// component.
-				if ((object) this.F_OldWndProc != null) {
+				if (this.F_OldWndProc != null) {
 					this.F_Control.WindowProc = this.F_OldWndProc;
 				}
 				base.Destroy();
@@ -558,7 +558,7 @@ namespace BELNOTEC.Utilities.FormImage {
 		[Browsable(true)]
 		public bool DragEntireArea {
 			get {
-				return (bool) this.F_All;
+				return this.F_All;
 			}
 			set {
 				this.F_Set_All(value);
@@ -567,7 +567,7 @@ namespace BELNOTEC.Utilities.FormImage {
 		[Browsable(true)]
 		public bool Active {
 			get {
-				return (bool) this.F_Active;
+				return this.F_Active;
 			}
 			set {
 				this.F_Set_Active(value);
