@@ -154,14 +154,12 @@ namespace BELNOTEC.Utilities.FormImage {
 			}
 		}
 		internal Borland.Vcl.Classes.TMemoryStream F_Get_Shape() {
-			TMemoryStream result;
 			// The stream is refreshed from the current region data on every read, and handed out
 			// from its start.
 			this.F_Shape.Size = 0L;
 			this.SaveRGNToStream(this.F_Shape);
 			this.F_Shape.Position = 0L;
-			result = this.F_Shape;
-			return result;
+			return this.F_Shape;
 		}
 		internal void F_Set_Shape(Borland.Vcl.Classes.TMemoryStream Value) {
 			this.F_Shape.Position = 0L;
@@ -221,9 +219,9 @@ namespace BELNOTEC.Utilities.FormImage {
 					IntPtr buffer;
 					// ExtCreateRegion reads unmanaged memory, so the cached bytes are copied into
 					// a temporary buffer first.
-					buffer = Marshal.AllocHGlobal(sizeof(sbyte) * (this.F_RGNData == null ? 0 : this.F_RGNData.Length));
+					buffer = Marshal.AllocHGlobal(this.F_RGNData == null ? 0 : this.F_RGNData.Length);
 					try {
-						Marshal.Copy(this.F_RGNData, 0, buffer, sizeof(sbyte) * (this.F_RGNData == null ? 0 : this.F_RGNData.Length));
+						Marshal.Copy(this.F_RGNData, 0, buffer, this.F_RGNData == null ? 0 : this.F_RGNData.Length);
 						region = Borland.Vcl.Windows.Unit.ExtCreateRegion(IntPtr.Zero, (uint) this.F_RGNSize, buffer);
 					}
 					finally {
@@ -249,14 +247,13 @@ namespace BELNOTEC.Utilities.FormImage {
 			// Only the clip box of the bitmap's DC is scanned.
 			Borland.Vcl.Windows.Unit.GetClipBox(dc, out clipBox);
 			formRgn = Borland.Vcl.Windows.Unit.CreateRectRgn(0, 0, 0, 0);
-			int top = clipBox.Top;
 			int spanStart;
 			IntPtr buffer;
 			uint boundsRgn;
 			uint clipRgn;
 			uint imageRgn;
 			int bottom = clipBox.Bottom;
-			y = top;
+			y = clipBox.Top;
 			if (bottom >= y) {
 				// Makes Bottom inclusive: Top=0, Bottom=2 scans rows 0, 1 and 2.
 				bottom ++;
@@ -300,10 +297,10 @@ namespace BELNOTEC.Utilities.FormImage {
 			this.F_RGNSize = (int) Borland.Vcl.Windows.Unit.GetRegionData(formRgn, 0, IntPtr.Zero);
 			if (this.F_RGNSize > 0) {
 				this.F_RGNData = new byte[this.F_RGNSize];
-				buffer = Marshal.AllocHGlobal(sizeof(sbyte) * (this.F_RGNSize));
+				buffer = Marshal.AllocHGlobal(this.F_RGNSize);
 				try {
 					Borland.Vcl.Windows.Unit.GetRegionData(formRgn, (uint) this.F_RGNSize, buffer);
-					Marshal.Copy(buffer, this.F_RGNData, 0, sizeof(sbyte) * (this.F_RGNSize));
+					Marshal.Copy(buffer, this.F_RGNData, 0, this.F_RGNSize);
 				}
 				finally {
 					Marshal.FreeHGlobal(buffer);
@@ -396,24 +393,22 @@ namespace BELNOTEC.Utilities.FormImage {
 		}
 		public TKAFormImage(System.ComponentModel.Component AOwner)
 			: base(AOwner) {
-			{
-				this.F_ColorArray = new Borland.Vcl.Classes.TList();
-				this.F_Set_Color(Borland.Vcl.Graphics.Unit.clWhite);
-				this.F_Control = null;
-				// Active is on by default; Color defaults to white and the match mode to Exact.
-				this.F_Active = true;
-				this.F_OldWndProc = null;
-				this.F_RGNSize = 0;
-				this.F_All = false;
-				this.F_InMouse = false;
-				this.F_Shape = new Borland.Vcl.Classes.TMemoryStream();
-				this.F_ColorMatching = TColorMatching.Exact;
-				this.F_Similarity = 75;
-				this.F_RGNData = new byte[0];
-				this.BmpRepresentation = new Borland.Vcl.Graphics.TBitmap();
-				// A fixed 24-bit format gives the pixel scan a known colour layout.
-				this.BmpRepresentation.PixelFormat = Borland.Vcl.Graphics.TPixelFormat.pf24bit;
-			}
+			this.F_ColorArray = new Borland.Vcl.Classes.TList();
+			this.F_Set_Color(Borland.Vcl.Graphics.Unit.clWhite);
+			this.F_Control = null;
+			// Active is on by default; Color defaults to white and the match mode to Exact.
+			this.F_Active = true;
+			this.F_OldWndProc = null;
+			this.F_RGNSize = 0;
+			this.F_All = false;
+			this.F_InMouse = false;
+			this.F_Shape = new Borland.Vcl.Classes.TMemoryStream();
+			this.F_ColorMatching = TColorMatching.Exact;
+			this.F_Similarity = 75;
+			this.F_RGNData = new byte[0];
+			this.BmpRepresentation = new Borland.Vcl.Graphics.TBitmap();
+			// A fixed 24-bit format gives the pixel scan a known colour layout.
+			this.BmpRepresentation.PixelFormat = Borland.Vcl.Graphics.TPixelFormat.pf24bit;
 		}
 		public override void Destroy() {
 			if (!Disposed_) {
