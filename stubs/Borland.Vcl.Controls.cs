@@ -60,7 +60,7 @@ namespace Borland.Vcl.Controls {
 		/// WM_LBUTTONDOWN (513) becomes MouseDown at the point in LParam (y &lt;&lt; 16 | x).
 		/// </summary>
 		protected internal virtual void WndProc(ref TMessage Message) {
-			if (Message.Msg == 513) {
+			if (Message.Msg == Borland.Vcl.Messages.Unit.WM_LBUTTONDOWN) {
 				MouseDown(TMouseButton.mbLeft, 0, (short) Message.LParam, Message.LParam >> 16);
 			}
 		}

@@ -190,13 +190,13 @@ namespace Borland.Vcl.Forms {
 		/// left button is released.
 		/// </summary>
 		protected internal override void WndProc(ref TMessage Message) {
-			if (Message.Msg == 274 && Message.WParam == 61458) {
+			if (Message.Msg == Borland.Vcl.Messages.Unit.WM_SYSCOMMAND && Message.WParam == 61458) {
 				FWindow.FDragOffset = new Size(Control.MousePosition) - new Size(FWindow.Location);
 				FWindow.Capture = true;
 				return;
 			}
 			int x = (short) Message.LParam, y = Message.LParam >> 16;
-			for (int i = Controls.Count - 1; i >= 0 && Message.Msg == 513; i--) {
+			for (int i = Controls.Count - 1; i >= 0 && Message.Msg == Borland.Vcl.Messages.Unit.WM_LBUTTONDOWN; i--) {
 				TControl control = Controls[i];
 				if (x >= control.Left && y >= control.Top && x < control.Left + control.Width && y < control.Top + control.Height) {
 					TMessage message = Message;
@@ -225,7 +225,7 @@ namespace Borland.Vcl.Forms {
 		protected override void OnMouseDown(MouseEventArgs e) {
 			base.OnMouseDown(e);
 			if (e.Button == MouseButtons.Left) {
-				FForm.Perform(513, 1, e.Y << 16 | e.X);
+				FForm.Perform(Borland.Vcl.Messages.Unit.WM_LBUTTONDOWN, 1, e.Y << 16 | e.X);
 			}
 		}
 

@@ -38,6 +38,7 @@ namespace Borland.Vcl.Types {
 
 namespace Borland.Vcl.Messages {
 	public class Unit {
+		public const int WM_LBUTTONDOWN = 513, WM_SYSCOMMAND = 274;
 	}
 
 	public struct TMessage {

@@ -367,9 +367,9 @@ namespace BELNOTEC.Utilities.FormImage {
 			Filer.DefineBinaryProperty("ColorArrayData", this.LoadListFromStream, this.SaveListToStream, true);
 		}
 		protected internal void ControlWindowProc(ref TMessage Message) {
-			// 513 is WM_LBUTTONDOWN. It is sent to this image so that MouseDown starts the drag;
+			// A left-button press is sent to this image so that MouseDown starts the drag;
 			// every other message goes to the control's own handler.
-			if (Message.Msg == 513) {
+			if (Message.Msg == Borland.Vcl.Messages.Unit.WM_LBUTTONDOWN) {
 				this.F_InMouse = true;
 				this.WndProc(ref Message);
 			}
@@ -381,9 +381,8 @@ namespace BELNOTEC.Utilities.FormImage {
 			if (this.F_InMouse) {
 				// Capture is released so Windows can take over the mouse for the move.
 				Borland.Vcl.Windows.Unit.ReleaseCapture();
-				// 274 is WM_SYSCOMMAND. This parameter asks Windows to start dragging the form
-				// from the current mouse position.
-				this.Parent.Perform(274, 61458, 0);
+				// 61458 asks Windows to start dragging the form from the current mouse position.
+				this.Parent.Perform(Borland.Vcl.Messages.Unit.WM_SYSCOMMAND, 61458, 0);
 			}
 			else {
 				base.MouseDown(Button, Shift, X, Y);
